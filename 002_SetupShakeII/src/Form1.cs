@@ -66,8 +66,8 @@ namespace Setup_ShakeII
             { // Start
                 step=1;
                 // Install Path aus Reg holen
-                object obj = Registry.GetValue(RegTxt, RegVal1, "NULL");
-                // GetValue returns null when the key does not exist, so the default folder from
+                object obj = Registry.GetValue(RegTxt, RegVal1, null);
+                // GetValue returns null when the value does not exist, so the default folder from
                 // the constructor stays.
                 if (obj != null)
                 {
@@ -203,9 +203,9 @@ namespace Setup_ShakeII
             string TempLnk = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + @"\Shake II.lnk";
             string ExePath = Dir + @"\Dampfer.exe";
 
-            // The COM object from this CLSID provides CreateShortcut, and its result is cast to
-            // IWshShortcut.
-            Type tp = Type.GetTypeFromCLSID(new Guid("72C24DD5-D70A-438B-8A42-98424B88AFB8"));
+            // The shell class (CLSID 72C24DD5-D70A-438B-8A42-98424B88AFB8) provides CreateShortcut,
+            // and its result is cast to IWshShortcut. Taken by type, so no COM lookup is needed.
+            Type tp = typeof(IWshRuntimeLibrary.WshShellClass);
             dynamic Shell = Activator.CreateInstance(tp);
             string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             dynamic shortcut = (IWshRuntimeLibrary.IWshShortcut)Shell.CreateShortcut(TempLnk);
