@@ -138,14 +138,17 @@ public class GameTests
 	[Fact]
 	public void HaulSlackenAndReleaseTheSelectedLine ()
 	{
-		Do ("key 2", "key 4", "run 5");
+		Do ("key 5", "key 1", "key 4", "run 5");
 		Do ("key f", "key f");
 		Assert.InRange (Sag (4), 0.25f, 0.3f);
 		Do ("click Button7");
 		Assert.InRange (Sag (4), 0.15f, 0.2f);
-		Assert.Contains ("selected 2", Do ("key l"));
+
+		// Release selects the lowest line still laid.
+		Assert.Contains ("selected 1", Do ("key l"));
 		Assert.Contains ("line4 off", s.Screen ());
-		Assert.Contains ("selected 0", Do ("click Button9"));
+		Assert.Contains ("selected 5", Do ("click Button9"));
+		Assert.Contains ("selected 0", Do ("key l"));
 	}
 
 	[Fact]
