@@ -234,9 +234,10 @@ namespace UnityEngine.EventSystems
 	{
 		public EventSystem () { current = this; }
 
-		public static EventSystem current { get; private set; }
-		public GameObject currentSelectedGameObject { get; private set; }
+		GameObject selected;
 
-		public void SetSelectedGameObject (GameObject selected) => currentSelectedGameObject = selected;
+		public static EventSystem current { get; private set; }
+
+		public void SetSelectedGameObject (GameObject selected) => this.selected = selected;
 	}
 }
