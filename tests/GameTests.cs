@@ -220,6 +220,14 @@ public class GameTests
 		Assert.Contains ("line2 laid", screen);
 		Assert.Contains ("line3 off", screen);
 		Assert.Contains ("crossed on", screen);
+
+		// Reset restores the saved mode: crossed, switched on since an uncrossed save, goes off.
+		File.Delete (Application.persistentDataPath + "/Shake2Pos.ini");
+		s = Start ();
+		screen = Do ("key 1", "click ButtonS", "key l", "key r", "click ButtonR");
+		Assert.Contains ("line1 laid", screen);
+		Assert.Contains ("crossed off", screen);
+		Assert.Equal (s.Physik.line1_Org.transform.position, Line (1).GetPosition (0));
 	}
 
 	[Fact]
@@ -308,6 +316,12 @@ public class GameTests
 			screen = Do ("click ButtonU");
 			Assert.Contains ("Neue Version ist verfügbar. / Installiert ist : 2.0 /  Verfügbar ist : 2.1 | buttons: Jetzt Update, Nein später", screen);
 			Assert.Contains ("dialog none", Do ("press Nein später"));
+
+			// With no version read the box says so and closes with OK.
+			File.Delete (source);
+			File.Delete (Path.GetTempPath () + "update.neu");
+			Assert.Contains ("dialog [Update] Die verfügbare Version konnte nicht gelesen werden. | buttons: OK", Do ("click ButtonU"));
+			Assert.Contains ("dialog none", Do ("press OK"));
 		}
 		finally
 		{

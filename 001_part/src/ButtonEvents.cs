@@ -168,6 +168,7 @@ public class ButtonEvents : MonoBehaviour
         p.StartInfo.FileName = "GetUpdate.exe";
         p.Start();
         p.WaitForExit();
+        p.Dispose();
 
         string Update = string.Empty;
         string NUpdate = null;
@@ -196,6 +197,11 @@ public class ButtonEvents : MonoBehaviour
                 Box.buttons.Add(new LukeWaffel.BUI.UIButton("Jetzt Update", Do_UPD));
                 Box.buttons.Add(new LukeWaffel.BUI.UIButton("Nein später", No_UPD));
             }
+        }
+        else
+        {
+            Box.body = "Die verfügbare Version konnte nicht gelesen werden.";
+            Box.buttons.Add(new LukeWaffel.BUI.UIButton("OK", No_UPD));
         }
 
         Box.header = "Update";

@@ -114,6 +114,8 @@ public class MyFloatingPhysik : MonoBehaviour {
 		line6.enabled = false;
 		Length6 = 0;
 		
+		// Start schedules Kaos anew, so the running chain is cancelled first.
+		CancelInvoke("Kaos");
 		Start();
 	}
 	
@@ -130,12 +132,16 @@ public class MyFloatingPhysik : MonoBehaviour {
 		Ship1 = GameObject.Find ("CapsuleShip1");
 		Ship2 = GameObject.Find ("CapsuleShip2");
 		
-		line1 = Mk_Line("Line1");
-		line2 = Mk_Line("Line2");
-		line3 = Mk_Line("Line3");
-		line4 = Mk_Line("Line4");
-		line5 = Mk_Line("Line5");
-		line6 = Mk_Line("Line6");
+		// The lines are made once; MReset switches them off before it calls Start again.
+		if (line1 == null)
+		{
+			line1 = Mk_Line("Line1");
+			line2 = Mk_Line("Line2");
+			line3 = Mk_Line("Line3");
+			line4 = Mk_Line("Line4");
+			line5 = Mk_Line("Line5");
+			line6 = Mk_Line("Line6");
+		}
 		
 		windrb = Windfahne.GetComponent<Rigidbody>();
 		
@@ -158,7 +164,7 @@ public class MyFloatingPhysik : MonoBehaviour {
 			fieren = 0;
 			minLen = 1500;
 			
-			if("True".CompareTo(J1.ReadLine())==0) { is_RomKatol = true; }
+			is_RomKatol = "True".CompareTo(J1.ReadLine())==0;
 			
 			if("True".CompareTo(J1.ReadLine())==0) Button_No(1);
 			if("True".CompareTo(J1.ReadLine())==0) Button_No(2);

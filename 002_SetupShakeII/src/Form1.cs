@@ -84,43 +84,51 @@ namespace Setup_ShakeII
             }
 
             // Install
-            if (Directory.Exists(textBox1.Text))
-                Directory.Delete(textBox1.Text, true);
-            // The old folder was removed first because ExtractToDirectory throws when a target
-            // file already exists.
-            Directory.CreateDirectory(textBox1.Text);
-
-            ZipArchive archive = new ZipArchive(new MemoryStream(Resources.Run));
-            archive.ExtractToDirectory(textBox1.Text);
-            archive.Dispose();
-
-            ZipArchive archive2 = new ZipArchive(new MemoryStream(Resources.DLL));
-            foreach (ZipArchiveEntry File in archive2.Entries)
+            // A failed step skips the rest and shows Fehler.
+            try
             {
-                using (Stream Zip = File.Open())
-                {
-                    byte[] buf = new byte[File.Length];
-                    int read = 0;
-                    // Read may return fewer bytes than asked, so it loops until the buffer is full
-                    // or the stream ends.
-                    while (read < buf.Length)
-                    {
-                        int n = Zip.Read(buf, read, buf.Length - read);
-                        if (n <= 0) break;
-                        read += n;
-                    }
-                    // Name has no folder part, so the file lands in the current working directory,
-                    // not the install folder.
-                    System.IO.File.WriteAllBytes(File.Name, buf);
-                    // Only the last entry's name is kept, and FormClosing deletes that file again.
-                    DLLFile = File.Name;
-                }
-            }
+                if (Directory.Exists(textBox1.Text))
+                    Directory.Delete(textBox1.Text, true);
+                // The old folder was removed first because ExtractToDirectory throws when a target
+                // file already exists.
+                Directory.CreateDirectory(textBox1.Text);
 
-            // shortcut anlegen
-            LnkFIle = ShortcutToDesktop(textBox1.Text);
-            Registry.SetValue(RegTxt, RegVal1, textBox1.Text);
-            Registry.SetValue(RegTxt, RegVal2, LnkFIle);
+                ZipArchive archive = new ZipArchive(new MemoryStream(Resources.Run));
+                archive.ExtractToDirectory(textBox1.Text);
+                archive.Dispose();
+
+                ZipArchive archive2 = new ZipArchive(new MemoryStream(Resources.DLL));
+                foreach (ZipArchiveEntry File in archive2.Entries)
+                {
+                    using (Stream Zip = File.Open())
+                    {
+                        byte[] buf = new byte[File.Length];
+                        int read = 0;
+                        // Read may return fewer bytes than asked, so it loops until the buffer is full
+                        // or the stream ends.
+                        while (read < buf.Length)
+                        {
+                            int n = Zip.Read(buf, read, buf.Length - read);
+                            if (n <= 0) break;
+                            read += n;
+                        }
+                        // The file lands beside the program, where its assembly is loaded from, not in
+                        // the working directory. Only the last entry's path is kept, and FormClosing
+                        // deletes that file again.
+                        DLLFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, File.Name);
+                        System.IO.File.WriteAllBytes(DLLFile, buf);
+                    }
+                }
+
+                // shortcut anlegen
+                LnkFIle = ShortcutToDesktop(textBox1.Text);
+                Registry.SetValue(RegTxt, RegVal1, textBox1.Text);
+                Registry.SetValue(RegTxt, RegVal2, LnkFIle);
+            }
+            catch
+            {
+                error = true;
+            }
 
             if (error)
             {

@@ -112,6 +112,8 @@ namespace UnityEngine
 
 		public void Invoke (string methodName, float time) => Engine.Invokes.Add (Tuple.Create (this, methodName, Time.fixedTime + time));
 
+		public void CancelInvoke (string methodName) => Engine.Invokes.RemoveAll (i => i.Item1 == this && i.Item2 == methodName);
+
 		public void StartCoroutine (IEnumerator routine) => Engine.Resume (routine);
 	}
 
