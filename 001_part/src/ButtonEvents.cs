@@ -247,12 +247,12 @@ public class ButtonEvents : MonoBehaviour
         {
             f1.SetActive(true); f4.SetActive(true); f5.SetActive(true);
         }
-        Button1.GetComponent<Image>().color = FindColor(an1, selected == 1 ? true : false);
-        Button2.GetComponent<Image>().color = FindColor(an2, selected == 2 ? true : false);
-        Button3.GetComponent<Image>().color = FindColor(an3, selected == 3 ? true : false);
-        Button4.GetComponent<Image>().color = FindColor(an4, selected == 4 ? true : false);
-        Button5.GetComponent<Image>().color = FindColor(an5, selected == 5 ? true : false);
-        Button6.GetComponent<Image>().color = FindColor(an6, selected == 6 ? true : false);
+        Button1.GetComponent<Image>().color = FindColor(an1, selected == 1);
+        Button2.GetComponent<Image>().color = FindColor(an2, selected == 2);
+        Button3.GetComponent<Image>().color = FindColor(an3, selected == 3);
+        Button4.GetComponent<Image>().color = FindColor(an4, selected == 4);
+        Button5.GetComponent<Image>().color = FindColor(an5, selected == 5);
+        Button6.GetComponent<Image>().color = FindColor(an6, selected == 6);
         // Button0 and ButtonF show only on or off, never the selected red.
         Button0.GetComponent<Image>().color = FindColor(xR, false);
         ButtonF.GetComponent<Image>().color = FindColor(xFender, false);

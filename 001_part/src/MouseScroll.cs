@@ -5,7 +5,7 @@ public class MouseScroll : MonoBehaviour
     private float MouseMoveY = 0;
     private float MouseMoveX = 0;
     private float LastMouse = 0;
-    private bool MouseDobble = false;
+    private bool MouseDouble = false;
 
     private void LateUpdate() //Update for transforms
     {
@@ -20,16 +20,16 @@ public class MouseScroll : MonoBehaviour
             // LastMouse is left unchanged then.
             if (Now - LastMouse < 0.5)
             {
-                MouseDobble = true;
+                MouseDouble = true;
             }
             else
             {
                 LastMouse = Now;
             }
         }
-        if (Input.GetKey("x") | (MouseDobble == true))
+        if (Input.GetKey("x") | MouseDouble)
         {
-            MouseDobble = false;
+            MouseDouble = false;
             pos.x = 0;
             pos.y = 2.134f;
             pos.z = -16.4f;

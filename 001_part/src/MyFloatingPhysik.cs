@@ -540,23 +540,21 @@ public class MyFloatingPhysik : MonoBehaviour {
 
 	private float LegeLeine(LineRenderer line, GameObject poll, GameObject Org)
 	{
-			{
-				line.SetPosition(0,Org.transform.position);
-				
-				// A new line starts with fieren of slack, 0.1 in normal use.
-				float Length = Vector3.Distance(Org.transform.position,poll.transform.position)+fieren;
+		line.SetPosition(0,Org.transform.position);
+		
+		// A new line starts with fieren of slack, 0.1 in normal use.
+		float Length = Vector3.Distance(Org.transform.position,poll.transform.position)+fieren;
 
-				if(Length>minLen) 
-				{
-					line.enabled = false;
-				}
-				else 
-				{
-					line.enabled = true;
-				}
-				
-				return Length;
-			}
+		if(Length>minLen) 
+		{
+			line.enabled = false;
+		}
+		else 
+		{
+			line.enabled = true;
+		}
+		
+		return Length;
 	}
 	
 	private void CheckLeinen(LineRenderer line, GameObject poll, GameObject Org, float Length)
