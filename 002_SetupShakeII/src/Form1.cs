@@ -18,8 +18,8 @@ namespace Setup_ShakeII
         /// runs the elevated process.
         /// </summary>
         private const string RegTxt = @"HKEY_CURRENT_USER\SOFTWARE\Shake2\Install";
-        private const string RegVal1 = "Dir";
-        private const string RegVal2 = "Lnk";
+        private const string RegValDir = "Dir";
+        private const string RegValLnk = "Lnk";
         private int step;
         private string DLLFile = "";
 
@@ -59,14 +59,14 @@ namespace Setup_ShakeII
         private void Ok_Click(object sender, EventArgs e)
         {
             bool error = false;
-            string LnkFIle;
+            string LnkFile;
 
             // The first click only shows the folder choice; the second click installs.
             if (step==0)
             { // Start
                 step=1;
                 // Install Path aus Reg holen
-                object obj = Registry.GetValue(RegTxt, RegVal1, null);
+                object obj = Registry.GetValue(RegTxt, RegValDir, null);
                 // GetValue returns null when the value does not exist, so the default folder from
                 // the constructor stays.
                 if (obj != null)
@@ -98,11 +98,11 @@ namespace Setup_ShakeII
                 archive.Dispose();
 
                 ZipArchive archive2 = new ZipArchive(new MemoryStream(Resources.DLL));
-                foreach (ZipArchiveEntry File in archive2.Entries)
+                foreach (ZipArchiveEntry Entry in archive2.Entries)
                 {
-                    using (Stream Zip = File.Open())
+                    using (Stream Zip = Entry.Open())
                     {
-                        byte[] buf = new byte[File.Length];
+                        byte[] buf = new byte[Entry.Length];
                         int read = 0;
                         // Read may return fewer bytes than asked, so it loops until the buffer is full
                         // or the stream ends.
@@ -115,15 +115,15 @@ namespace Setup_ShakeII
                         // The file lands beside the program, where its assembly is loaded from, not in
                         // the working directory. Only the last entry's path is kept, and FormClosing
                         // deletes that file again.
-                        DLLFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, File.Name);
-                        System.IO.File.WriteAllBytes(DLLFile, buf);
+                        DLLFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Entry.Name);
+                        File.WriteAllBytes(DLLFile, buf);
                     }
                 }
 
                 // shortcut anlegen
-                LnkFIle = ShortcutToDesktop(textBox1.Text);
-                Registry.SetValue(RegTxt, RegVal1, textBox1.Text);
-                Registry.SetValue(RegTxt, RegVal2, LnkFIle);
+                LnkFile = ShortcutToDesktop(textBox1.Text);
+                Registry.SetValue(RegTxt, RegValDir, textBox1.Text);
+                Registry.SetValue(RegTxt, RegValLnk, LnkFile);
             }
             catch
             {
@@ -168,7 +168,7 @@ namespace Setup_ShakeII
             {
                 Description = "Install Ordner festlegen"
             };
-            object obj = Registry.GetValue(RegTxt, RegVal1, "NULL");
+            object obj = Registry.GetValue(RegTxt, RegValDir, "NULL");
             if (obj != null)
                 Fd.SelectedPath = obj.ToString();
             Fd.RootFolder = Environment.SpecialFolder.MyComputer;
@@ -188,13 +188,13 @@ namespace Setup_ShakeII
             if (Directory.Exists(textBox1.Text))
                 Directory.Delete(textBox1.Text, true);
             // Datenier extern
-            object obj = Registry.GetValue(RegTxt, RegVal2, "NULL");
+            object obj = Registry.GetValue(RegTxt, RegValLnk, "NULL");
             // Lnk holds the desktop shortcut path written by Ok_Click.
             if (obj != null)
             {
                 string iPath = obj.ToString();
-                if (System.IO.File.Exists(iPath))
-                    System.IO.File.Delete(iPath);
+                if (File.Exists(iPath))
+                    File.Delete(iPath);
             }
             textBox2.BackColor = Color.LightYellow;
             textBox2.TextAlign = HorizontalAlignment.Center;
@@ -211,12 +211,10 @@ namespace Setup_ShakeII
             string TempLnk = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + @"\Shake II.lnk";
             string ExePath = Dir + @"\Dampfer.exe";
 
-            // The shell class (CLSID 72C24DD5-D70A-438B-8A42-98424B88AFB8) provides CreateShortcut,
-            // and its result is cast to IWshShortcut. Taken by type, so no COM lookup is needed.
-            Type tp = typeof(IWshRuntimeLibrary.WshShellClass);
-            dynamic Shell = Activator.CreateInstance(tp);
-            string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-            dynamic shortcut = (IWshRuntimeLibrary.IWshShortcut)Shell.CreateShortcut(TempLnk);
+            // The shell class (CLSID 72C24DD5-D70A-438B-8A42-98424B88AFB8) provides CreateShortcut.
+            // Taken by type, so no COM lookup is needed.
+            dynamic Shell = Activator.CreateInstance(typeof(IWshRuntimeLibrary.WshShellClass));
+            dynamic shortcut = Shell.CreateShortcut(TempLnk);
             shortcut.TargetPath = ExePath;
             shortcut.WorkingDirectory = Dir;
             // Nothing is written to the desktop until Save is called.

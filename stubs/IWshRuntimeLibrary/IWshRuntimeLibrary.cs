@@ -6,20 +6,13 @@ using System.Runtime.InteropServices;
 
 namespace IWshRuntimeLibrary
 {
-	public interface IWshShortcut
-	{
-		string TargetPath { get; set; }
-		string WorkingDirectory { get; set; }
-		void Save ();
-	}
-
 	[Guid ("72C24DD5-D70A-438B-8A42-98424B88AFB8")]
 	public class WshShellClass
 	{
 		public object CreateShortcut (string PathLink) => new WshShortcut (PathLink);
 	}
 
-	public class WshShortcut : IWshShortcut
+	public class WshShortcut
 	{
 		readonly string path;
 
