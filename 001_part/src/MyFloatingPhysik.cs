@@ -715,7 +715,7 @@ public class MyFloatingPhysik : MonoBehaviour {
    /// </summary>
    public void Save()
     {
-		System.IO.StreamWriter J1 = new System.IO.StreamWriter(IniFile);
+		StreamWriter J1 = new StreamWriter(IniFile);
 
 		J1.WriteLine(transform.position.x);
 		J1.WriteLine(transform.position.z);
