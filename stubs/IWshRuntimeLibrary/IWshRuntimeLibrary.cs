@@ -2,11 +2,9 @@
 // shortcut is saved as a plain text file holding its target and working folder, in place of the
 // binary shell-link format.
 using System.IO;
-using System.Runtime.InteropServices;
 
 namespace IWshRuntimeLibrary
 {
-	[Guid ("72C24DD5-D70A-438B-8A42-98424B88AFB8")]
 	public class WshShellClass
 	{
 		public object CreateShortcut (string PathLink) => new WshShortcut (PathLink);
